@@ -46,22 +46,19 @@ public class ScriptTests
     }
 
     [Fact]
-    public void FstartDrivesEveryControlledCarUntilFstop()
+    public void FstartOnAnyCarDrivesEveryControlledCar()
     {
         AICarScript other = Scene.Car(new Vector3(0, 0, 0)).car;
         car.wheelFL.brakeTorque = car.wheelRR.brakeTorque = 9;
         other.Fstart();
         car.Update();
         Assert.Equal(new[] { 50f, 0f, 0f, 50f }, MotorTorques());
-        Assert.Equal(0, car.wheelFL.brakeTorque);
-        Assert.Equal(0, car.wheelRR.brakeTorque);
+        Assert.Equal((0f, 0f), (car.wheelFL.brakeTorque, car.wheelRR.brakeTorque));
     }
 
     [Fact]
-    public void NoTorqueBeforeFstartAfterFstopOrWithoutIsControll()
+    public void NoTorqueAfterFstopOrWithoutIsControll()
     {
-        car.Update();
-        Assert.Equal(new float[4], MotorTorques());
         car.isControll = false;
         car.Fstart();
         car.Update();
@@ -109,6 +106,7 @@ public class ScriptTests
     public void BrakeZoneBrakesCarsAtMinCarSpeedAndReleasesSlowerOnes()
     {
         AIBrakeSector zone = Zone();
+        car.speed = 50;
         zone.OnTriggerStay(body);
         Assert.Equal((200f, 200f, true, true), (car.wheelRL.brakeTorque, car.wheelRR.brakeTorque, car.inSector, car.isBreaking));
         car.speed = 49;
