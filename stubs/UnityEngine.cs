@@ -52,7 +52,7 @@ namespace UnityEngine
     public class Transform : Component
     {
         public Vector3 position;
-        public Transform parent { get; private set; }
+        Transform parent;
         internal readonly List<Transform> children = new List<Transform>();
         public Transform root => parent == null ? this : parent.root;
 
