@@ -33,7 +33,7 @@ void Frame()
     wasInside = inside;
     car.Update();
     Console.WriteLine($"frame {frame++}: waypoint {car.currentPathObj}, steer {car.wheelFL.steerAngle:0.0}/{car.wheelFR.steerAngle:0.0}, " +
-        $"motor FL {car.wheelFL.motorTorque} RR {car.wheelRR.motorTorque}, brake RL {car.wheelRL.brakeTorque} RR {car.wheelRR.brakeTorque}, " +
+        $"motor RL {car.wheelRL.motorTorque} RR {car.wheelRR.motorTorque}, brake RL {car.wheelRL.brakeTorque} RR {car.wheelRR.brakeTorque}, " +
         $"light {car.breakingMesh.material.name}, pitch {car.audio.pitch:0.00}");
 }
 

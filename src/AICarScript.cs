@@ -49,7 +49,7 @@ public class AICarScript : MonoBehaviour
     public virtual void EngineSound (  ) 
     {
         int i = 0;
-        while ( i < gearRatio.Length ) {
+        while ( i < gearRatio.Length - 1 ) {
             if ( gearRatio[i] > speed ) break;
             ++i;
         }
@@ -65,7 +65,8 @@ public class AICarScript : MonoBehaviour
         nextGear = gearRatio[i];
 		
         // Pitch runs from 1 at the lower threshold toward 2 at the next one. With gearRatio {40,
-        // 80, 120} and speed 60: (60-40)/(80-40)+1 = 1.5.
+        // 80, 120} and speed 60: (60-40)/(80-40)+1 = 1.5. Past the last threshold the last gap still
+        // counts, so pitch goes on above 2.
         float gearDif = (speed - prevGear) / (nextGear - prevGear) + 1;
         Debug.Log((object)gearDif);
         audio.pitch = gearDif;
@@ -116,9 +117,9 @@ public class AICarScript : MonoBehaviour
 	
     public virtual void Move (  ) 
     {
-        ((WheelCollider)wheelFL).motorTorque = (float)((float)maxTorque);
+        ((WheelCollider)wheelRL).motorTorque = (float)((float)maxTorque);
         ((WheelCollider)wheelRR).motorTorque = (float)((float)maxTorque);
-        ((WheelCollider)wheelFL).brakeTorque = (float)0;
+        ((WheelCollider)wheelRL).brakeTorque = (float)0;
         ((WheelCollider)wheelRR).brakeTorque = (float)0;
     }
 	

@@ -49,11 +49,11 @@ public class ScriptTests
     public void FstartOnAnyCarDrivesEveryControlledCar()
     {
         AICarScript other = Scene.Car(new Vector3(0, 0, 0)).car;
-        car.wheelFL.brakeTorque = car.wheelRR.brakeTorque = 9;
+        car.wheelRL.brakeTorque = car.wheelRR.brakeTorque = 9;
         other.Fstart();
         car.Update();
-        Assert.Equal(new[] { 50f, 0f, 0f, 50f }, MotorTorques());
-        Assert.Equal((0f, 0f), (car.wheelFL.brakeTorque, car.wheelRR.brakeTorque));
+        Assert.Equal(new[] { 0f, 0f, 50f, 50f }, MotorTorques());
+        Assert.Equal((0f, 0f), (car.wheelRL.brakeTorque, car.wheelRR.brakeTorque));
     }
 
     [Fact]
@@ -99,7 +99,10 @@ public class ScriptTests
         car.speed = 10;
         car.Update();
         Assert.Equal(1.25f, car.audio.pitch);
-        Assert.Equal($"1.5{Environment.NewLine}1.25{Environment.NewLine}", log.ToString());
+        car.speed = 180;
+        car.Update();
+        Assert.Equal(2.5f, car.audio.pitch);
+        Assert.Equal($"1.5{Environment.NewLine}1.25{Environment.NewLine}2.5{Environment.NewLine}", log.ToString());
     }
 
     [Fact]
