@@ -103,16 +103,16 @@ public class AICarScript : MonoBehaviour
 	
     public virtual void GetSteer (  ) 
     {
-        Transform nextPoint = (Transform)((Transform)path[currentPathObj]);
-        Vector3 relativePos = (Vector3)((Transform)((Transform)transform)).InverseTransformPoint((Vector3)(new Vector3((float)((Transform)nextPoint).position.x, (float)((Transform)nextPoint).position.y, (float)((Transform)nextPoint).position.z)));
+        Transform nextPoint = (Transform)path[currentPathObj];
+        Vector3 relativePos = transform.InverseTransformPoint(nextPoint.position);
         // x over distance is the sine of the angle to the waypoint, so steering stays within
         // ±maxSteer. A point 10 right and 10 ahead gives 0.71 × 15 ≈ 10.6.
-        float newStear = (float)(maxSteer * (relativePos.x / relativePos.magnitude));
-        ((WheelCollider)wheelFL).steerAngle = newStear;
-        ((WheelCollider)wheelFR).steerAngle = newStear;
+        float newSteer = maxSteer * (relativePos.x / relativePos.magnitude);
+        wheelFL.steerAngle = newSteer;
+        wheelFR.steerAngle = newSteer;
         // Advance once within distFromPath; wrapping to 0 makes the route loop.
         if ( relativePos.magnitude <= distFromPath ) ++currentPathObj;
-        if ( (currentPathObj >= path.length) ) currentPathObj = 0;
+        if ( currentPathObj >= path.length ) currentPathObj = 0;
     }
 	
     public virtual void Move (  ) 
