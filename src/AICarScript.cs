@@ -74,9 +74,8 @@ public class AICarScript : MonoBehaviour
 	
     public virtual void Update (  ) 
     {
-        bool start = AICarScript.start;
         GetSteer();
-        if ( (isControll && start == true) ) Move();
+        if ( isControll && start ) Move();
         BreakingEffect();
         EngineSound();
     }
