@@ -38,7 +38,7 @@ public class AICarScript : MonoBehaviour
     {
         // GetComponentsInChildren also returns pathGroup's own Transform, so it becomes the first
         // waypoint, ahead of the children.
-        UnityScript.Lang.Array objs = (UnityScript.Lang.Array)(System.Array)((Transform)pathGroup).GetComponentsInChildren((Type) typeof(Transform));
+        UnityScript.Lang.Array objs = (UnityScript.Lang.Array)pathGroup.GetComponentsInChildren(typeof(Transform));
         path = new UnityScript.Lang.Array();
         foreach (Transform obj  in objs)
         {
@@ -116,15 +116,15 @@ public class AICarScript : MonoBehaviour
 	
     public virtual void Move (  ) 
     {
-        ((WheelCollider)wheelRL).motorTorque = (float)((float)maxTorque);
-        ((WheelCollider)wheelRR).motorTorque = (float)((float)maxTorque);
-        ((WheelCollider)wheelRL).brakeTorque = (float)0;
-        ((WheelCollider)wheelRR).brakeTorque = (float)0;
+        wheelRL.motorTorque = maxTorque;
+        wheelRR.motorTorque = maxTorque;
+        wheelRL.brakeTorque = 0;
+        wheelRR.brakeTorque = 0;
     }
 	
     public virtual void BreakingEffect (  ) 
     {
-        if ( isBreaking ) ((Renderer)breakingMesh).material = activeBreakLight; else ((Renderer)breakingMesh).material = idleBreakLight;
+        if ( isBreaking ) breakingMesh.material = activeBreakLight; else breakingMesh.material = idleBreakLight;
     }
 	
     public virtual void Main (  ) 
